@@ -39,7 +39,6 @@ class Tests
         var start = new ProcessStartInfo("mono", string.Join(" ", new[] { typeof(Tests).Assembly.Location, "child" }.Concat(args).Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-            StandardErrorEncoding = Encoding.UTF8,
         };
         start.EnvironmentVariables["CLIP"] = clip;
         using (var child = Process.Start(start))
