@@ -27,26 +27,33 @@ class Tests
         Check("Clip clears the clipboard on empty input", Run("old", "", "Clip"), "|");
         Check("--paste prints UTF-8 with a BOM; trimmed, it wins over --copy", Run("é", "new\n", "CopyPasteApp", " --paste ", "--copy"), "\uFEFFé\n|é");
         Check("--paste prints nothing for an empty clipboard", Run("", "", "CopyPasteApp", "--paste"), "|");
-        Check("--copy copies the first line of stdin", Run("old", "é b\nc\n", "CopyPasteApp", "--copy"), "|é b");
+        Check("--copy copies all of stdin", Run("old", "é b\nc\n", "CopyPasteApp", "--copy"), "|é b\nc\n");
+        Check("--copy reads stdin in the console's charset", RunIn("en_US.ISO-8859-1", "old", "é\n", "CopyPasteApp", "--copy"), "|é\n");
         Check("no switch prints the usage", Run("old", "", "CopyPasteApp", "-x"), "use --paste or --copy, --paste will paste any text in stdout, and copy will copy any stdin.\n|old");
         Console.WriteLine($"{passed} passed, {failed} failed");
         Environment.Exit(failed > 0 ? 1 : 0);
     }
 
-    // Returns what the program printed, "|", and the clipboard after it ran.
-    static string Run(string clip, string stdin, params string[] args)
+    static string Run(string clip, string stdin, params string[] args) => RunIn("C.UTF-8", clip, stdin, args);
+
+    // Returns what the program printed, "|", and the clipboard after it ran, in the locale lang,
+    // whose charset the child's stdin and stderr use.
+    static string RunIn(string lang, string clip, string stdin, params string[] args)
     {
         var start = new ProcessStartInfo("mono", string.Join(" ", new[] { typeof(Tests).Assembly.Location, "child" }.Concat(args).Select(a => "\"" + a + "\"")))
         {
             UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
         };
         start.EnvironmentVariables["CLIP"] = clip;
+        start.EnvironmentVariables["LANG"] = lang;
+        var charset = Encoding.GetEncoding(lang.Substring(lang.IndexOf('.') + 1));
         using (var child = Process.Start(start))
         {
-            child.StandardInput.Write(stdin);
+            var input = charset.GetBytes(stdin);
+            child.StandardInput.BaseStream.Write(input, 0, input.Length);
             child.StandardInput.Close();
             var output = new StreamReader(child.StandardOutput.BaseStream, new UTF8Encoding(false), false).ReadToEnd();
-            var after = child.StandardError.ReadToEnd();  // Mono may warn on stderr before the \0
+            var after = new StreamReader(child.StandardError.BaseStream, charset).ReadToEnd();  // Mono may warn on stderr before the \0
             child.WaitForExit();
             return output + "|" + after.Substring(after.LastIndexOf('\0') + 1);
         }

@@ -39,8 +39,11 @@ namespace CopyPasteApp
             {
                 Clipboard.Clear();
 
-                byte[] bytes = Console.OutputEncoding.GetBytes(Console.ReadLine());
-                Clipboard.SetText(Encoding.UTF8.GetString(bytes), TextDataFormat.UnicodeText);
+                string text = Console.In.ReadToEnd();
+                if (text != "")
+                {
+                    Clipboard.SetText(text, TextDataFormat.UnicodeText);
+                }
             }
             else
             {
